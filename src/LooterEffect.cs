@@ -1,0 +1,7 @@
+/// <summary>
+/// An effect that receives the score gained by the looter.
+/// </summary>
+internal interface LooterEffect
+{
+    void Execute(int scoreGained);
+}
