@@ -71,6 +71,7 @@ public class DemoScene {
 		spawner.CoinSpendInterval = 5;
 		spawner.IntervalGrowthFactor = 1.2f;
 		spawner.Indicator = Child(spawner.gameObject, "Indicator");
+		Child(unlock.gameObject, "Pedestal").AddComponent<MeshUnlockablePreview>().GetComponent<MeshFilter>().sharedMesh = placeholder;
 		Child(unlock.gameObject, "Fill").AddComponent<SetFillAmountByProgressable>().ProgressProvider = spawner.gameObject;
 
 		scene.Game = new GameObject("Game") { tag = "GameState" }.AddComponent<GameState>();
