@@ -8,7 +8,7 @@ public class CaseState {
 	public int Coins;
 	public int CoinsSpent;
 	public int PayoutCollected;
-	/// <summary>Seconds.</summary>
+	// Both in seconds.
 	public float TimeLeft;
 	public float TimeSinceLoad;
 	public bool UserStartedPlaying;
