@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -39,10 +40,16 @@ public class HighscoreHudEffects : MonoBehaviour {
         instance.transform.SetParent(parent, false);
     }
 
+    // Each text's colour from before its first animation, so that an animation started while
+    // another runs on the same text doesn't take the animated colour for the original.
+    private readonly Dictionary<Text, Color> originalColors = new Dictionary<Text, Color>();
+
     private IEnumerator animateColor(Text text) {
-        Color originalColor = text.color;
-        // One step per frame for the total duration. Afterwards the colour captured at the start
-        // is restored.
+        if (!originalColors.ContainsKey(text)) {
+            originalColors[text] = text.color;
+        }
+        Color originalColor = originalColors[text];
+        // One step per frame for the total duration. Afterwards the original colour is restored.
         for (float t = 0f; t < AnimationTotalDuration; t += Time.deltaTime) {
             // Cycle position normalised to 0..1. With a 1 s cycle, t 1.25 samples 0.25.
             Color sampledColor = AnimationColors.Evaluate(t % AnimationCycleDuration / AnimationCycleDuration);

@@ -84,11 +84,13 @@ public class NineSliceCube : MonoBehaviour {
         combine[5].transform = Matrix4x4.TRS(Vector3.zero, Quaternion.LookRotation(Vector3.down),
                                              Vector3.one) * meshMatrix;
 
-        // Each rebuild assigns a new mesh instance.
+        // Each rebuild assigns a new mesh instance and destroys the previous one and the face mesh.
+        Destroy(GetComponent<MeshFilter>().mesh);
         GetComponent<MeshFilter>().mesh = new Mesh();
         GetComponent<MeshFilter>().mesh.CombineMeshes(combine);
         GetComponent<MeshFilter>().mesh.RecalculateNormals();
         GetComponent<MeshFilter>().mesh.RecalculateBounds();
+        Destroy(frontFaceMesh);
     }
 
     private Mesh CreateFaceMesh(float height, float width) {

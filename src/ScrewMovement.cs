@@ -42,8 +42,6 @@ public class ScrewMovement : MonoBehaviour
 
             foreach (var light in fadeOut)
             {
-                // Faded-out lights reach near zero but are never set to exactly zero after the
-                // loop.
                 light.intensity = 1 - smoothT;
             }
             
@@ -59,6 +57,11 @@ public class ScrewMovement : MonoBehaviour
         // assigned explicitly.
         transform.localPosition = endPosition;
         transform.localRotation = endRotation;
+
+        foreach (var light in fadeOut)
+        {
+            light.intensity = 0;
+        }
 
         foreach (var light in fadeIn)
         {

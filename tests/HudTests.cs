@@ -42,6 +42,16 @@ public class HudTests {
 		Assert.NotEqual(original, effects.CoinText.color);
 		scene.Frames(11);
 		Assert.Equal(original, effects.CoinText.color);
+
+		var updater = scene.Highscore.GetComponent<HighscoreUpdater>();
+		original = effects.GemText.color;
+		scene.Game.Gems = 1;
+		updater.NotifyGemLooted();
+		scene.Frames(3);
+		scene.Game.Gems = 2;
+		updater.NotifyGemLooted();
+		scene.Frames(15);
+		Assert.Equal(original, effects.GemText.color);
 	}
 
 	[Fact]

@@ -26,8 +26,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)(Object)Host.Clone((GameObject)(Object)original);
 
-        /// <summary>Destroys a GameObject with its children, at once rather than at the frame's end.</summary>
-        public static void Destroy(Object obj) => ((GameObject)obj).DestroyHierarchy();
+        /// <summary>Destroys a GameObject with its children, or an asset such as a mesh, at once rather than at the frame's end.</summary>
+        public static void Destroy(Object obj)
+        {
+            if (obj is GameObject gameObject) gameObject.DestroyHierarchy();
+            else if (obj is not null) obj.destroyed = true;
+        }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>(false).FirstOrDefault();
 
