@@ -2,51 +2,51 @@ using UnityEngine;
 
 [RequireComponent(typeof(MeshFilter))]
 public class NineSliceCube : MonoBehaviour {
-    private float _b = 0.1f;
-    private float _w = 1f;
-    private float _h = 1f;
-    private float _m = 0.4f;
+    private float _border = 0.1f;
+    private float _width = 1f;
+    private float _height = 1f;
+    private float _margin = 0.4f;
 
     /// <summary>
     /// Each setter rebuilds the whole mesh.
     /// </summary>
     public float Border {
         get {
-            return _b;
+            return _border;
         }
             
         set {
-            _b = value;
+            _border = value;
             CreateSlicedMesh();
         }
     }
     public float Width {
         get {
-            return _w;
+            return _width;
         }
             
         set {
-            _w = value;
+            _width = value;
             CreateSlicedMesh();
         }
     }
     public float Height {
         get {
-            return _h;
+            return _height;
         }
             
         set {
-            _h = value;
+            _height = value;
             CreateSlicedMesh();
         }
     }
     public float Margin {
         get {
-            return _m;
+            return _margin;
         }
             
         set {
-            _m = value;
+            _margin = value;
             CreateSlicedMesh();
         }
     }
@@ -98,20 +98,20 @@ public class NineSliceCube : MonoBehaviour {
         // width; rows follow the same pattern. Border 0.1 and width 1 give 0, 0.1, 0.9 and 1.
         Vector3[] vertices = {
             new Vector3(0, 0, 0),
-            new Vector3(_b, 0, 0),
-            new Vector3(width - _b, 0, 0),
+            new Vector3(_border, 0, 0),
+            new Vector3(width - _border, 0, 0),
             new Vector3(width, 0, 0),
-            new Vector3(0, _b, 0),
-            new Vector3(_b, _b, 0),
-            new Vector3(width - _b, _b, 0),
-            new Vector3(width, _b, 0),
-            new Vector3(0, height - _b, 0),
-            new Vector3(_b, height - _b, 0),
-            new Vector3(width - _b, height - _b, 0),
-            new Vector3(width, height - _b, 0),
+            new Vector3(0, _border, 0),
+            new Vector3(_border, _border, 0),
+            new Vector3(width - _border, _border, 0),
+            new Vector3(width, _border, 0),
+            new Vector3(0, height - _border, 0),
+            new Vector3(_border, height - _border, 0),
+            new Vector3(width - _border, height - _border, 0),
+            new Vector3(width, height - _border, 0),
             new Vector3(0, height, 0),
-            new Vector3(_b, height, 0),
-            new Vector3(width - _b, height, 0),
+            new Vector3(_border, height, 0),
+            new Vector3(width - _border, height, 0),
             new Vector3(width, height, 0)
         };
         
@@ -119,20 +119,20 @@ public class NineSliceCube : MonoBehaviour {
         // and the middle takes 0.2.
         Vector2[] uvs = {
 			new Vector2(0, 0),
-			new Vector2(_m, 0),
-			new Vector2(1 - _m, 0),
+			new Vector2(_margin, 0),
+			new Vector2(1 - _margin, 0),
 			new Vector2(1, 0),
-			new Vector2(0, _m),
-			new Vector2(_m, _m),
-			new Vector2(1 - _m, _m),
-			new Vector2(1, _m),
-			new Vector2(0, 1 - _m),
-			new Vector2(_m, 1 - _m),
-			new Vector2(1 - _m, 1 - _m),
-			new Vector2(1, 1 - _m),
+			new Vector2(0, _margin),
+			new Vector2(_margin, _margin),
+			new Vector2(1 - _margin, _margin),
+			new Vector2(1, _margin),
+			new Vector2(0, 1 - _margin),
+			new Vector2(_margin, 1 - _margin),
+			new Vector2(1 - _margin, 1 - _margin),
+			new Vector2(1, 1 - _margin),
 			new Vector2(0, 1),
-			new Vector2(_m, 1),
-			new Vector2(1 - _m, 1),
+			new Vector2(_margin, 1),
+			new Vector2(1 - _margin, 1),
 			new Vector2(1, 1)
 		};
         
