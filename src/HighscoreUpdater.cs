@@ -18,11 +18,11 @@ public class HighscoreUpdater : MonoBehaviour, CaseStateAssignable {
 	public void SetCaseState(CaseStateHolder caseStateHolder) {
 		// A stored coin record of 0 counts as no earlier record, so the first record set is not
 		// celebrated.
-		bool notInMyLifetime = HighscoreHolder.GetScore("Coins") == 0;
+		bool noEarlierCoinRecord = HighscoreHolder.GetScore("Coins") == 0;
 		bool setOk = HighscoreHolder.SetScoreIfGreater("Coins", caseStateHolder.State.Coins);
 		HighscoreHolder.SetScoreIfGreater("Cases", caseStateHolder.State.CaseNumber);
 
-		if (!notInMyLifetime && setOk) {
+		if (!noEarlierCoinRecord && setOk) {
             HudEffects.OnCoinHighscore(caseStateHolder.State.Coins);
         }
 	}

@@ -18,14 +18,14 @@ public class UpdateGravityByTilt : MonoBehaviour {
 			return;
 		}
 
-		float teef = Input.acceleration.x;
+		float tilt = Input.acceleration.x;
 
 		// Relative to camera view
-		float angle = 90f * teef;
-		Vector3 gravityAfterShaking = Quaternion.AngleAxis(angle, Vector3.forward) * InitialGravity;
+		float angle = 90f * tilt;
+		Vector3 tiltedGravity = Quaternion.AngleAxis(angle, Vector3.forward) * InitialGravity;
 
 		// Determine gravity in screen axes
-		Vector3 gravityInCoords = Camera.main.transform.TransformVector(gravityAfterShaking);
+		Vector3 gravityInCoords = Camera.main.transform.TransformVector(tiltedGravity);
 		
         // Factor 0 keeps InitialGravity and 1 uses the tilted gravity. Values in between blend the
         // two.
