@@ -52,8 +52,7 @@ public class HighscoreHudEffects : MonoBehaviour {
         // One step per frame for the total duration. Afterwards the original colour is restored.
         for (float t = 0f; t < AnimationTotalDuration; t += Time.deltaTime) {
             // Cycle position normalised to 0..1. With a 1 s cycle, t 1.25 samples 0.25.
-            Color sampledColor = AnimationColors.Evaluate(t % AnimationCycleDuration / AnimationCycleDuration);
-            text.color = sampledColor;
+            text.color = AnimationColors.Evaluate(t % AnimationCycleDuration / AnimationCycleDuration);
             yield return null;
         }
         text.color = originalColor;

@@ -87,8 +87,7 @@ public class PresentGameplayTips : MonoBehaviour, CaseStateAssignable {
     }
 
     private bool gemSpawnerPresent() {
-        var spawner = currentCase.GetComponentInChildren<SpawnGems>();
-        return spawner != null;
+        return currentCase.GetComponentInChildren<SpawnGems>() != null;
     }
 
     private bool isSlowProgress(int caseNumber, int gems) {

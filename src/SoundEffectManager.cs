@@ -9,9 +9,7 @@ public class SoundEffectManager : MonoBehaviour
         get
         {
             // Same lookup as OptionalInstance, so this can also return null.
-            var optionalInstance = OptionalInstance;
-
-            return optionalInstance;
+            return OptionalInstance;
         }
     }
 

@@ -70,6 +70,6 @@ public class SpawnPowerup : MonoBehaviour, UnlockablePreview, Progressable {
     /// baseline follows spending.
     /// </summary>
     public float GetProgress() {
-        return (float)(caseState.CoinsSpent - lastCoinsSpent) / (float)CoinSpendInterval;
+        return (float)(caseState.CoinsSpent - lastCoinsSpent) / CoinSpendInterval;
     }
 }

@@ -30,7 +30,7 @@ public class SummarizeCase : MonoBehaviour, CaseStateAssignable {
 	private string makeSummary(CaseState start, CaseState end) {
 		int coinIncome = end.PayoutCollected - start.Coins;
 		// Start 20 and end 30 give 0.5, shown as "+50%".
-		float incomeFactor = (float)coinIncome / (float)start.Coins;
+		float incomeFactor = (float)coinIncome / start.Coins;
 		return string.Format("Level {0} complete!\nCoins at start: {1}\nCoins at end: {2} ({3:+#%;-#%;+0%})", start.CaseNumber, start.Coins, end.PayoutCollected, incomeFactor);
 	}
 }

@@ -21,9 +21,7 @@ public class ToastManager : MonoBehaviour
         get
         {
             // Throws if no object has the ToastManager tag.
-            var instance = GameObject.FindGameObjectWithTag("ToastManager").GetComponent<ToastManager>();
-
-            return instance;
+            return GameObject.FindGameObjectWithTag("ToastManager").GetComponent<ToastManager>();
         }
     }
 
@@ -42,9 +40,7 @@ public class ToastManager : MonoBehaviour
         currentInstance = Instantiate(ToastPrefab);
         currentInstance.transform.SetParent(transform, false);
 
-        var toastText = currentInstance.GetComponentInChildren<Text>();
-
-        toastText.text = text;
+        currentInstance.GetComponentInChildren<Text>().text = text;
     }
 
     public void MakePermanentToast(string text)
